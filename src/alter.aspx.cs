@@ -1,0 +1,43 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
+
+public partial class alter : System.Web.UI.Page
+{
+    string strConn = "server = 203.0.113.10;" + "database = meituan_exp;" + "uid = student;" + "pwd = YOUR_PASSWORD";
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        
+        this.lb_name.Text = Request.Cookies["name"].Value;
+        SqlConnection conn = new SqlConnection(strConn);
+        conn.Open();
+        string str = "select u_id,comment,star,date from comment_exp where u_id=@u_id";
+        SqlDataAdapter da = new SqlDataAdapter(str, conn);
+        da.SelectCommand.Parameters.AddWithValue("@u_id", Request.Cookies["userid"].Value);
+        DataSet ds = new DataSet();
+        da.Fill(ds);
+        GridView1.DataSource = ds;
+        GridView1.DataBind();
+    }
+    protected void bt_alter_Click(object sender, EventArgs e)
+    {
+        SqlConnection conn = new SqlConnection(strConn);
+        conn.Open();
+        string str = "update user_survey_result set score=@score where evaluator=@evaluator and u_id=@u_id";
+        SqlDataAdapter da = new SqlDataAdapter(str, conn);
+        da.SelectCommand.Parameters.AddWithValue("@score", int.Parse(DropDownList1.SelectedValue));
+        da.SelectCommand.Parameters.AddWithValue("@evaluator", Request.Cookies["name"].Value);
+        da.SelectCommand.Parameters.AddWithValue("@u_id", int.Parse(Request.Cookies["userid"].Value));
+        DataSet ds = new DataSet();
+        da.Fill(ds);
+        Response.Write("<script>alert'修改成功'</script>");
+        Response.Redirect("addition.aspx");
+    }
+}

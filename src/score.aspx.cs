@@ -1,0 +1,48 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
+
+public partial class score : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        
+        this.lb_name.Text = Request.Cookies["name"].Value;
+        //数据库连接
+        SqlConnection conn;
+        string strConn = "server = 203.0.113.10;" + "database = meituan_exp;" + "uid = student;" + "pwd = YOUR_PASSWORD;Max Pool Size=512";
+        conn = new SqlConnection(strConn);
+        conn.Open();
+        string str = "select u_id,comment,star,date from comment_exp where u_id=@u_id";
+        SqlDataAdapter da = new SqlDataAdapter(str, conn);
+        da.SelectCommand.Parameters.AddWithValue("@u_id", Request.Cookies["userid"].Value);
+        DataSet ds = new DataSet();
+        da.Fill(ds);
+        data_user_comment.DataSource = ds;
+        data_user_comment.DataBind();
+    }
+    protected void bt_sure_Click(object sender, EventArgs e)
+    {
+        SqlConnection conn;
+        string strConn = "server = 203.0.113.10;" + "database = meituan_exp;" + "uid = student;" + "pwd = YOUR_PASSWORD";
+        conn = new SqlConnection(strConn);
+        conn.Open();
+        string str = "insert into user_survey_result values(@evaluator,@u_id,@score)";
+        SqlDataAdapter da = new SqlDataAdapter(str, conn);
+        da.SelectCommand.Parameters.AddWithValue("@evaluator", Request.Cookies["name"].Value);
+        da.SelectCommand.Parameters.AddWithValue("@u_id", int.Parse(Request.Cookies["userid"].Value));
+        da.SelectCommand.Parameters.AddWithValue("@score", int.Parse(DropDownList1.SelectedValue));
+        DataSet ds = new DataSet();
+        da.Fill(ds);
+        Response.Write("<script>alert'添加成功'</script>");
+        Response.Redirect("addition.aspx");
+    }
+
+}
