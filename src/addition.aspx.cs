@@ -59,7 +59,7 @@ public partial class addition : System.Web.UI.Page
     public void BindData()
     {
         SqlConnection conn;
-        string strConn = "server = 203.0.113.10;" + "database = meituan_exp;" + "uid = student;" + "pwd = YOUR_PASSWORD;Max Pool Size=512";
+        string strConn = System.Configuration.ConfigurationManager.ConnectionStrings["meituan_exp"].ConnectionString;
         conn = new SqlConnection(strConn);
         conn.Open();
         string str = "select u_id from user_survey_uid";

@@ -11,7 +11,7 @@ using System.Data.SqlClient;
 
 public partial class alter : System.Web.UI.Page
 {
-    string strConn = "server = 203.0.113.10;" + "database = meituan_exp;" + "uid = student;" + "pwd = YOUR_PASSWORD";
+    string strConn = System.Configuration.ConfigurationManager.ConnectionStrings["meituan_exp"].ConnectionString;
     protected void Page_Load(object sender, EventArgs e)
     {
         

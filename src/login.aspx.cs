@@ -18,7 +18,7 @@ public partial class login : System.Web.UI.Page
     protected void btn_login_Click(object sender, EventArgs e)
     {
         SqlConnection conn;
-        string strConn = "server = 203.0.113.10;" + "database = meituan_exp;" + "uid = student;" + "pwd = YOUR_PASSWORD;Max Pool Size=512";
+        string strConn = System.Configuration.ConfigurationManager.ConnectionStrings["meituan_exp"].ConnectionString;
         //创建数据库连接   
         conn = new SqlConnection(strConn);
         //打开数据库连接   

@@ -17,7 +17,7 @@ public partial class score : System.Web.UI.Page
         this.lb_name.Text = Request.Cookies["name"].Value;
         //数据库连接
         SqlConnection conn;
-        string strConn = "server = 203.0.113.10;" + "database = meituan_exp;" + "uid = student;" + "pwd = YOUR_PASSWORD;Max Pool Size=512";
+        string strConn = System.Configuration.ConfigurationManager.ConnectionStrings["meituan_exp"].ConnectionString;
         conn = new SqlConnection(strConn);
         conn.Open();
         string str = "select u_id,comment,star,date from comment_exp where u_id=@u_id";
@@ -31,7 +31,7 @@ public partial class score : System.Web.UI.Page
     protected void bt_sure_Click(object sender, EventArgs e)
     {
         SqlConnection conn;
-        string strConn = "server = 203.0.113.10;" + "database = meituan_exp;" + "uid = student;" + "pwd = YOUR_PASSWORD";
+        string strConn = System.Configuration.ConfigurationManager.ConnectionStrings["meituan_exp"].ConnectionString;
         conn = new SqlConnection(strConn);
         conn.Open();
         string str = "insert into user_survey_result values(@evaluator,@u_id,@score)";
