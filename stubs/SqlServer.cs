@@ -135,7 +135,7 @@ class SqlServer
     {
         r.ReadBytes(r.ReadInt32() - 4); // ALL_HEADERS
         r.ReadBytes(6); // 0xFFFF, procedure id 10, option flags
-        List<object> values = new List<object>();
+        string sql = null;
         List<SqliteParameter> parameters = new List<SqliteParameter>();
         while (r.BaseStream.Position < r.BaseStream.Length)
         {
@@ -157,10 +157,10 @@ class SqlServer
             }
             else
                 throw new NotSupportedException("parameter type " + type);
-            values.Add(value);
-            if (name != "") parameters.Add(new SqliteParameter(name, value));
+            if (sql == null) sql = (string)value;
+            else if (name != "") parameters.Add(new SqliteParameter(name, value));
         }
-        Execute(w, (string)values[0], parameters);
+        Execute(w, sql, parameters);
     }
 
     // Runs one statement on SQLite: a result set as NVARCHAR columns, or the rows it changed.
