@@ -66,6 +66,7 @@ public partial class addition : System.Web.UI.Page
         SqlDataAdapter da = new SqlDataAdapter(str, conn);
         DataSet ds = new DataSet();
         da.Fill(ds);
+        conn.Close();
         data_user.DataSource = ds;
         data_user.DataBind();
 

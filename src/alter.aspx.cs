@@ -15,7 +15,8 @@ public partial class alter : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         
-        this.lb_name.Text = Request.Cookies["name"].Value;
+        if (Session["name"] == null) Response.Redirect("login.aspx");
+        this.lb_name.Text = (string)Session["name"];
         SqlConnection conn = new SqlConnection(strConn);
         conn.Open();
         string str = "select u_id,comment,star,date from comment_exp where u_id=@u_id";
@@ -23,6 +24,7 @@ public partial class alter : System.Web.UI.Page
         da.SelectCommand.Parameters.AddWithValue("@u_id", Request.Cookies["userid"].Value);
         DataSet ds = new DataSet();
         da.Fill(ds);
+        conn.Close();
         GridView1.DataSource = ds;
         GridView1.DataBind();
     }
@@ -33,11 +35,11 @@ public partial class alter : System.Web.UI.Page
         string str = "update user_survey_result set score=@score where evaluator=@evaluator and u_id=@u_id";
         SqlDataAdapter da = new SqlDataAdapter(str, conn);
         da.SelectCommand.Parameters.AddWithValue("@score", int.Parse(DropDownList1.SelectedValue));
-        da.SelectCommand.Parameters.AddWithValue("@evaluator", Request.Cookies["name"].Value);
+        da.SelectCommand.Parameters.AddWithValue("@evaluator", (string)Session["name"]);
         da.SelectCommand.Parameters.AddWithValue("@u_id", int.Parse(Request.Cookies["userid"].Value));
         DataSet ds = new DataSet();
         da.Fill(ds);
-        Response.Write("<script>alert'修改成功'</script>");
-        Response.Redirect("addition.aspx");
+        conn.Close();
+        Response.Write("<script>alert('修改成功');window.location.href='addition.aspx';</script>");
     }
 }

@@ -29,12 +29,14 @@ public partial class login : System.Web.UI.Page
         da.SelectCommand.Parameters.AddWithValue("@password", txt_password.Text);
         DataSet ds = new DataSet();
         da.Fill(ds);
+        conn.Close();
         //根据登录用户名和密码取得数据表中记录的集合数，如果大于0 ，表示存在该记录   
         if(ds.Tables[0].Rows.Count> 0)
         {
             HttpCookie name = new HttpCookie("name");
             name.Value = txt_username.Text;
             Response.Cookies.Add(name);
+            Session["name"] = txt_username.Text;
             Response.Write(" <script language=javascript>alert('登录成功！');window.window.location.href='addition.aspx';</script> ");
         }
         else

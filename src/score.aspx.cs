@@ -14,7 +14,8 @@ public partial class score : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         
-        this.lb_name.Text = Request.Cookies["name"].Value;
+        if (Session["name"] == null) Response.Redirect("login.aspx");
+        this.lb_name.Text = (string)Session["name"];
         //数据库连接
         SqlConnection conn;
         string strConn = System.Configuration.ConfigurationManager.ConnectionStrings["meituan_exp"].ConnectionString;
@@ -25,6 +26,7 @@ public partial class score : System.Web.UI.Page
         da.SelectCommand.Parameters.AddWithValue("@u_id", Request.Cookies["userid"].Value);
         DataSet ds = new DataSet();
         da.Fill(ds);
+        conn.Close();
         data_user_comment.DataSource = ds;
         data_user_comment.DataBind();
     }
@@ -36,13 +38,13 @@ public partial class score : System.Web.UI.Page
         conn.Open();
         string str = "insert into user_survey_result values(@evaluator,@u_id,@score)";
         SqlDataAdapter da = new SqlDataAdapter(str, conn);
-        da.SelectCommand.Parameters.AddWithValue("@evaluator", Request.Cookies["name"].Value);
+        da.SelectCommand.Parameters.AddWithValue("@evaluator", (string)Session["name"]);
         da.SelectCommand.Parameters.AddWithValue("@u_id", int.Parse(Request.Cookies["userid"].Value));
         da.SelectCommand.Parameters.AddWithValue("@score", int.Parse(DropDownList1.SelectedValue));
         DataSet ds = new DataSet();
         da.Fill(ds);
-        Response.Write("<script>alert'添加成功'</script>");
-        Response.Redirect("addition.aspx");
+        conn.Close();
+        Response.Write("<script>alert('添加成功');window.location.href='addition.aspx';</script>");
     }
 
 }

@@ -14,7 +14,7 @@ site=http://127.0.0.1:8080 passed=0 failed=0
 
 # get PAGE, post PAGE FIELD=VALUE...: as a browser with the cookie jar $jar; post sends the
 # hidden fields of the page last got back with the fields given, and follows a redirect.
-get() { curl -s -b $t/$jar -c $t/$jar --retry 60 --retry-connrefused --retry-delay 1 -o $t/page "$site/$1"; }
+get() { curl -s -L -b $t/$jar -c $t/$jar --retry 60 --retry-connrefused --retry-delay 1 -o $t/page "$site/$1"; }
 post() {
   local page=$1 field args=()
   shift
@@ -27,6 +27,8 @@ post() {
 # button ID TEXT: the name of the button TEXT in the grid row of user ID.
 button() { grep "<td>$1</td>" $t/page | grep -o "name=\"[^\"]*\" value=\"$2\"" | cut -d'"' -f2; }
 has() { grep -q "$@" $t/page; }
+# pooled: after one more page, the site holds at most one connection to the database, as each page closes its own.
+pooled() { get addition.aspx; [ $(grep -c ' 0100007F:0599 [0-9A-F:]* 01 ' /proc/net/tcp) -le 1 ]; }
 result() { sqlite3 $t/test.db "select evaluator, u_id, score from user_survey_result"; }
 
 log_in() {
@@ -35,23 +37,28 @@ log_in() {
   post login.aspx txt_username=eva txt_password=pw btn_reset=重置
   has '<input type="text" name="txt_username"' || return 1
   jar=eva; get login.aspx; post login.aspx txt_username=eva txt_password=pw btn_login=登录
-  has "alert('登录成功！');window.window.location.href='addition.aspx'" && grep -q $'\tname\teva$' $t/eva
+  has "alert('登录成功！');window.window.location.href='addition.aspx'" && grep -q $'\tname\teva$' $t/eva && pooled
 }
 list_users() {
   get addition.aspx
   for id in 1001 1002; do [ "$(button $id 修改)" ] && [ "$(button $id 展开)" ] || return 1; done
+  pooled
 }
 score_user() {
+  jar=none; get score.aspx; has 'name="txt_username"' || return 1
+  jar=eva
   get addition.aspx; post addition.aspx "$(button 1001 展开)=展开"
   has 'id="lb_name">eva<' && has '<td>1001</td><td>好吃</td>' && ! has 太咸 || return 1
   post score.aspx DropDownList1=4 bt_sure=确定
-  has 'id="data_user"' && [ "$(result)" = "eva|1001|4" ]
+  has "alert('添加成功');window.location.href='addition.aspx'" && [ "$(result)" = "eva|1001|4" ] && pooled
 }
 change_score() {
+  jar=none; get alter.aspx; has 'name="txt_username"' || return 1
+  jar=eva
   get addition.aspx; post addition.aspx "$(button 1001 修改)=修改"
   has 'id="lb_name">eva<' && has '<td>1001</td><td>好吃</td>' && ! has 太咸 || return 1
   post alter.aspx DropDownList1=2 bt_alter=修改
-  has 'id="data_user"' && [ "$(result)" = "eva|1001|2" ]
+  has "alert('修改成功');window.location.href='addition.aspx'" && [ "$(result)" = "eva|1001|2" ] && pooled
 }
 
 for job in log_in list_users score_user change_score; do
