@@ -44,19 +44,20 @@ list_users() {
   for id in 1001 1002; do [ "$(button $id 修改)" ] && [ "$(button $id 展开)" ] || return 1; done
   pooled
 }
+# open_user PAGE TEXT: PAGE without a login gives the login page; for eva, the button TEXT of
+# user 1001 opens PAGE with eva's name and 1001's comments alone.
+open_user() {
+  jar=none; get $1; has 'name="txt_username"' || return 1
+  jar=eva; get addition.aspx; post addition.aspx "$(button 1001 $2)=$2"
+  has 'id="lb_name">eva<' && has '<td>1001</td><td>好吃</td>' && ! has 太咸
+}
 score_user() {
-  jar=none; get score.aspx; has 'name="txt_username"' || return 1
-  jar=eva
-  get addition.aspx; post addition.aspx "$(button 1001 展开)=展开"
-  has 'id="lb_name">eva<' && has '<td>1001</td><td>好吃</td>' && ! has 太咸 || return 1
+  open_user score.aspx 展开 || return 1
   post score.aspx DropDownList1=4 bt_sure=确定
   has "alert('添加成功');window.location.href='addition.aspx'" && [ "$(result)" = "eva|1001|4" ] && pooled
 }
 change_score() {
-  jar=none; get alter.aspx; has 'name="txt_username"' || return 1
-  jar=eva
-  get addition.aspx; post addition.aspx "$(button 1001 修改)=修改"
-  has 'id="lb_name">eva<' && has '<td>1001</td><td>好吃</td>' && ! has 太咸 || return 1
+  open_user alter.aspx 修改 || return 1
   post alter.aspx DropDownList1=2 bt_alter=修改
   has "alert('修改成功');window.location.href='addition.aspx'" && [ "$(result)" = "eva|1001|2" ] && pooled
 }
