@@ -40,7 +40,7 @@ public partial class addition : System.Web.UI.Page
         Button btn = sender as Button;
         GridViewRow row = btn.Parent.Parent as GridViewRow;
         HttpCookie userid = new HttpCookie("userid");
-        userid.Value = row.Cells[1].Text.ToString();
+        userid.Value = row.Cells[1].Text;
         Response.Cookies.Add(userid);
         Response.Redirect("score.aspx");
     }
@@ -49,7 +49,7 @@ public partial class addition : System.Web.UI.Page
         Button btn = sender as Button;
         GridViewRow row = btn.Parent.Parent as GridViewRow;
         HttpCookie userid = new HttpCookie("userid");
-        userid.Value = row.Cells[1].Text.ToString();
+        userid.Value = row.Cells[1].Text;
         Response.Cookies.Add(userid);
         Response.Redirect("alter.aspx");
     }

@@ -35,7 +35,7 @@ public partial class alter : System.Web.UI.Page
         string str = "update user_survey_result set score=@score where evaluator=@evaluator and u_id=@u_id";
         SqlDataAdapter da = new SqlDataAdapter(str, conn);
         da.SelectCommand.Parameters.AddWithValue("@score", int.Parse(DropDownList1.SelectedValue));
-        da.SelectCommand.Parameters.AddWithValue("@evaluator", (string)Session["name"]);
+        da.SelectCommand.Parameters.AddWithValue("@evaluator", Session["name"]);
         da.SelectCommand.Parameters.AddWithValue("@u_id", int.Parse(Request.Cookies["userid"].Value));
         DataSet ds = new DataSet();
         da.Fill(ds);

@@ -38,7 +38,7 @@ public partial class score : System.Web.UI.Page
         conn.Open();
         string str = "insert into user_survey_result values(@evaluator,@u_id,@score)";
         SqlDataAdapter da = new SqlDataAdapter(str, conn);
-        da.SelectCommand.Parameters.AddWithValue("@evaluator", (string)Session["name"]);
+        da.SelectCommand.Parameters.AddWithValue("@evaluator", Session["name"]);
         da.SelectCommand.Parameters.AddWithValue("@u_id", int.Parse(Request.Cookies["userid"].Value));
         da.SelectCommand.Parameters.AddWithValue("@score", int.Parse(DropDownList1.SelectedValue));
         DataSet ds = new DataSet();
