@@ -18,11 +18,11 @@ public partial class addition : System.Web.UI.Page
         BindData();
         for (int i = 0; i < data_user.Rows.Count; i++)
         {
-            Button btn1 = new Button();
-            btn1.ID = i.ToString();
-            btn1.Text = "修改";
-            btn1.Click += new EventHandler(btn1_Click);
-            data_user.Rows[i].Cells[0].Controls.Add(btn1);
+            Button btn_alter = new Button();
+            btn_alter.ID = i.ToString();
+            btn_alter.Text = "修改";
+            btn_alter.Click += new EventHandler(btn_alter_Click);
+            data_user.Rows[i].Cells[0].Controls.Add(btn_alter);
             //创建一个btn控件   
             Button btn = new Button();
             //获取当前行（因为绑定是根据控件的一个ID属性绑定的），所以我们直接获取当前的ID就可以了   
@@ -44,7 +44,7 @@ public partial class addition : System.Web.UI.Page
         Response.Cookies.Add(userid);
         Response.Redirect("score.aspx");
     }
-    protected void btn1_Click(object sender, EventArgs e)
+    protected void btn_alter_Click(object sender, EventArgs e)
     {
         Button btn = sender as Button;
         GridViewRow row = btn.Parent.Parent as GridViewRow;
